@@ -382,7 +382,7 @@ namespace torneTec.PlatformObjects.ME
                     // Re-enters the explicit getter on the STA thread, where the else branch runs
                     // the real property.
                     STAInvoker.STACallWrapper<bool> DelegateRWI =
-                      new STAInvoker.STACallWrapper<bool>(((IPmGSIOverlayManagement)this).UseOverlayManagement);
+                      new STAInvoker.STACallWrapper<bool>(() => ((IPmGSIOverlayManagement)this).UseOverlayManagement);
                     return m_STAInvoker.Call(DelegateRWI);
                 }
                 else
@@ -402,7 +402,7 @@ namespace torneTec.PlatformObjects.ME
                 if (m_STAInvoker.InvokeRequired)
                 {
                     STAInvoker.STACallWrapperVoid<bool> DelegateRWI =
-                      new STAInvoker.STACallWrapperVoid<bool>(((IPmGSIOverlayManagement)this).UseOverlayManagement);
+                      new STAInvoker.STACallWrapperVoid<bool>(v => ((IPmGSIOverlayManagement)this).UseOverlayManagement = v);
                     // Passes the value through the STA call and then blocks until the write has
                     // finished on that thread.
                     m_STAInvoker.Call(DelegateRWI, value);
@@ -448,7 +448,7 @@ namespace torneTec.PlatformObjects.ME
                 if (m_STAInvoker.InvokeRequired)
                 {
                     STAInvoker.STACallWrapper<IPmGSIOverlayElements> DelegateRWI =
-                      new STAInvoker.STACallWrapper<IPmGSIOverlayElements>(((IPmGSIOverlayManagement)this).OverlayElements);
+                      new STAInvoker.STACallWrapper<IPmGSIOverlayElements>(() => ((IPmGSIOverlayManagement)this).OverlayElements);
                     return m_STAInvoker.Call(DelegateRWI);
                 }
                 else

@@ -77,7 +77,7 @@ namespace torneTec.PlatformObjects.ME
                     // Runs the same explicit interface getter again on the STA thread, where
                     // InvokeRequired is false and the else branch does the work.
                     STAInvoker.STACallWrapper<IPmMeChecksumCalculation> DelegateRWI =
-                      new STAInvoker.STACallWrapper<IPmMeChecksumCalculation>(((IPmGSISettings)this).ChecksumCalculation);
+                      new STAInvoker.STACallWrapper<IPmMeChecksumCalculation>(() => ((IPmGSISettings)this).ChecksumCalculation);
 
                     // Blocks until the STA thread has produced the value, so the caller gets the
                     // same object the property grid uses.
