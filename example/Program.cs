@@ -156,7 +156,10 @@ namespace GSIHost
         tab.Controls.Add(page);
         tabs.TabPages.Add(tab);
       }
-      Form form = new Form { Text = "GSI platform wizard pages", Width = 500, Height = 300 };
+      TabPage gridTab = new TabPage("PropertyGrid");
+      gridTab.Controls.Add(new PropertyGrid { Dock = DockStyle.Fill, SelectedObject = Platform });
+      tabs.TabPages.Add(gridTab);
+      Form form = new Form { Text = "GSI platform wizard pages", Width = 600, Height = 500 };
       form.Controls.Add(tabs);
       Application.Run(form);
     }

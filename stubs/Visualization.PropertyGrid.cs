@@ -1,23 +1,47 @@
 // Stand-in for the host program: the types of the host's property grid that a platform object
-// uses. The cell classes are empty: drawing is the host's renderer. Not part of the project.
+// uses. The Localizable attributes give the text of their key from the resource and assembly they
+// name, as the host's grid reads it. The cell classes are empty: drawing is the host's renderer.
+// Not part of the project.
 using System;
+using System.ComponentModel;
 using System.Drawing;
+using System.Reflection;
+using System.Resources;
 
 namespace torneTec.Visualization.PropertyGrid
 {
-  public class LocalizableDisplayNameAttribute : Attribute
+  public class LocalizableDisplayNameAttribute : DisplayNameAttribute
   {
-    public LocalizableDisplayNameAttribute(string ResourceKey, string ResourceNamespace, string ResourceAssembly) { }
+    public LocalizableDisplayNameAttribute(string ResourceKey, string ResourceNamespace, string ResourceAssembly)
+    {
+      DisplayNameValue = new ResourceManager(ResourceNamespace, Assembly.Load(ResourceAssembly)).GetString(ResourceKey);
+    }
   }
 
-  public class LocalizableDescriptionAttribute : Attribute
+  public class LocalizableDescriptionAttribute : DescriptionAttribute
   {
-    public LocalizableDescriptionAttribute(string ResourceKey, string ResourceNamespace, string ResourceAssembly) { }
+    public LocalizableDescriptionAttribute(string ResourceKey, string ResourceNamespace, string ResourceAssembly)
+    {
+      DescriptionValue = new ResourceManager(ResourceNamespace, Assembly.Load(ResourceAssembly)).GetString(ResourceKey);
+    }
   }
 
-  public class LocalizableCategoryAttribute : Attribute
+  public class LocalizableCategoryAttribute : CategoryAttribute
   {
-    public LocalizableCategoryAttribute(string ResourceKey, string ResourceNamespace, string ResourceAssembly, int SortOrder) { }
+    private readonly string m_ResourceNamespace;
+    private readonly string m_ResourceAssembly;
+
+    public LocalizableCategoryAttribute(string ResourceKey, string ResourceNamespace, string ResourceAssembly, int SortOrder)
+      : base(ResourceKey)
+    {
+      m_ResourceNamespace = ResourceNamespace;
+      m_ResourceAssembly = ResourceAssembly;
+    }
+
+    protected override string GetLocalizedString(string value)
+    {
+      return new ResourceManager(m_ResourceNamespace, Assembly.Load(m_ResourceAssembly)).GetString(value);
+    }
   }
 
   public class OwnerDrawCellAttribute : Attribute

@@ -1,6 +1,8 @@
 using System;
 using System.Collections.Generic;
+using System.ComponentModel;
 using System.Drawing;
+using System.Linq;
 using System.Reflection;
 using torneTec.Common.InterfaceDefinitions.DeviceInterfacesLib;
 using torneTec.InterfaceDefinitions.PlatformManagement;
@@ -8,6 +10,7 @@ using torneTec.PlatformManagement.Automation;
 using torneTec.PlatformObjects;
 using torneTec.PlatformObjects.Controls;
 using torneTec.PlatformObjects.ME;
+using torneTec.Visualization.PropertyGrid;
 using Xunit;
 
 public class PlatformTests
@@ -96,5 +99,24 @@ public class PlatformTests
         Assert.Equal(0, callback.Invoke(platform, null));
         Assert.Equal(new[] { callback.Name.Substring(10) }, fired);
       }
+  }
+
+  [Fact]
+  public void GridTexts_EveryLocalizableAttributeFindsItsKeyInItsResource()
+  {
+    List<string> missing = new List<string>();
+    int found = 0;
+    foreach (Type type in typeof(GSIPlatform).Assembly.GetTypes())
+      foreach (MemberInfo member in type.GetProperties().Cast<MemberInfo>().Concat(new[] { type }))
+        foreach (object attribute in member.GetCustomAttributes(false).Where(a => a is LocalizableDisplayNameAttribute || a is LocalizableDescriptionAttribute || a is LocalizableCategoryAttribute))
+        {
+          string text = attribute is DisplayNameAttribute ? ((DisplayNameAttribute)attribute).DisplayName
+            : attribute is DescriptionAttribute ? ((DescriptionAttribute)attribute).Description : ((CategoryAttribute)attribute).Category;
+          found++;
+          if (text == null || text.StartsWith("IDS_"))
+            missing.Add(type.Name + "." + member.Name + " " + attribute.GetType().Name);
+        }
+    Assert.True(found >= 36);
+    Assert.Empty(missing);
   }
 }
