@@ -10,38 +10,31 @@ using System.Resources;
 
 namespace torneTec.Visualization.PropertyGrid
 {
+  internal static class LocalizableText
+  {
+    internal static string Get(string ResourceKey, string ResourceNamespace, string ResourceAssembly)
+    {
+      return new ResourceManager(ResourceNamespace, Assembly.Load(ResourceAssembly)).GetString(ResourceKey);
+    }
+  }
+
   public class LocalizableDisplayNameAttribute : DisplayNameAttribute
   {
     public LocalizableDisplayNameAttribute(string ResourceKey, string ResourceNamespace, string ResourceAssembly)
-    {
-      DisplayNameValue = new ResourceManager(ResourceNamespace, Assembly.Load(ResourceAssembly)).GetString(ResourceKey);
-    }
+      : base(LocalizableText.Get(ResourceKey, ResourceNamespace, ResourceAssembly)) { }
   }
 
   public class LocalizableDescriptionAttribute : DescriptionAttribute
   {
     public LocalizableDescriptionAttribute(string ResourceKey, string ResourceNamespace, string ResourceAssembly)
-    {
-      DescriptionValue = new ResourceManager(ResourceNamespace, Assembly.Load(ResourceAssembly)).GetString(ResourceKey);
-    }
+      : base(LocalizableText.Get(ResourceKey, ResourceNamespace, ResourceAssembly)) { }
   }
 
+  // A key that the resource lacks shows as itself, as a plain category does.
   public class LocalizableCategoryAttribute : CategoryAttribute
   {
-    private readonly string m_ResourceNamespace;
-    private readonly string m_ResourceAssembly;
-
     public LocalizableCategoryAttribute(string ResourceKey, string ResourceNamespace, string ResourceAssembly, int SortOrder)
-      : base(ResourceKey)
-    {
-      m_ResourceNamespace = ResourceNamespace;
-      m_ResourceAssembly = ResourceAssembly;
-    }
-
-    protected override string GetLocalizedString(string value)
-    {
-      return new ResourceManager(m_ResourceNamespace, Assembly.Load(m_ResourceAssembly)).GetString(value);
-    }
+      : base(LocalizableText.Get(ResourceKey, ResourceNamespace, ResourceAssembly) ?? ResourceKey) { }
   }
 
   public class OwnerDrawCellAttribute : Attribute
