@@ -115,13 +115,13 @@ namespace torneTec.PlatformObjects.ME
         }
 
         /// <summary>
-        /// Method GetEnemrator needed by the automation and the propertygrid
+        /// Method GetEnumerator needed by the automation and the propertygrid
         /// </summary>
         public IEnumerator GetEnumerator()
         {
             // The list enumerator is wrapped so clients get a GenericEnumeratorWrapper instead of
             // the raw List enumerator.
-            return new GenericEnumeratorWrapper(m_OverlayElementCollection.GetEnumerator() as IEnumerator);
+            return new GenericEnumeratorWrapper(m_OverlayElementCollection.GetEnumerator());
         }
         /// <summary>
         /// Method Item needed by the automation and the propertygrid
@@ -166,8 +166,7 @@ namespace torneTec.PlatformObjects.ME
                     // Off the STA thread, the call is re-dispatched through the explicit interface
                     // member so the re-entry lands in the else branch on the right thread and runs
                     // under the automation flag.
-                    var call = m_STAInvoker.Call<int>(new STAInvoker.STACallWrapper<int>(() => ((IPmGSIOverlayElements)this).Count));
-                    return call;
+                    return m_STAInvoker.Call<int>(new STAInvoker.STACallWrapper<int>(() => ((IPmGSIOverlayElements)this).Count));
                 }
                 else
                 {
@@ -175,8 +174,7 @@ namespace torneTec.PlatformObjects.ME
                     // again even if the read throws.
                     using (new AutomationFlag(true))
                     {
-                        int ret = Count;
-                        return ret; 
+                        return Count;
                     }
                 }
 
@@ -193,15 +191,13 @@ namespace torneTec.PlatformObjects.ME
             {
                 // The enumerator is created on the STA thread; the wrapper it returns is then
                 // handed back to the calling thread.
-                var call = m_STAInvoker.Call<IEnumerator>(new STAInvoker.STACallWrapper<IEnumerator>(((IPmGSIOverlayElements)this).GetEnumerator));
-                return call;
+                return m_STAInvoker.Call<IEnumerator>(new STAInvoker.STACallWrapper<IEnumerator>(((IPmGSIOverlayElements)this).GetEnumerator));
             }
             else
             {
                 using (new AutomationFlag(true))
                 {
-                    IEnumerator ret = GetEnumerator();
-                    return ret;
+                    return GetEnumerator();
                 }
             }
 
@@ -216,15 +212,13 @@ namespace torneTec.PlatformObjects.ME
             {
                 // The index is carried across the thread hop as a separate argument rather than
                 // captured in a closure.
-                var call = m_STAInvoker.Call<IPmGSIOverlayElement, object>(new STAInvoker.STACallWrapper<IPmGSIOverlayElement, object>(((IPmGSIOverlayElements)this).Item), Index);
-                return call;
+                return m_STAInvoker.Call<IPmGSIOverlayElement, object>(new STAInvoker.STACallWrapper<IPmGSIOverlayElement, object>(((IPmGSIOverlayElements)this).Item), Index);
             }
             else
             {
                 using (new AutomationFlag(true))
                 {
-                    IPmGSIOverlayElement ret = Item(Index);
-                    return ret;
+                    return Item(Index);
                 }
             }
 
