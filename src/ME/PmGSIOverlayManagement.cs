@@ -387,13 +387,10 @@ namespace torneTec.PlatformObjects.ME
                 }
                 else
                 {
-                    bool useOverlayManagement;
                     using (new AutomationFlag(true))
                     {
-                        useOverlayManagement = UseOverlayManagement;
+                        return UseOverlayManagement;
                     }
-
-                    return useOverlayManagement;
                 }
             }
             set
@@ -453,13 +450,10 @@ namespace torneTec.PlatformObjects.ME
                 }
                 else
                 {
-                    IPmGSIOverlayElements overlayElements;
                     using (new AutomationFlag(true))
                     {
-                        overlayElements = OverlayElements;
+                        return OverlayElements;
                     }
-
-                    return overlayElements;
                 }
             }
         }

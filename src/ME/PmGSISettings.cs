@@ -85,17 +85,14 @@ namespace torneTec.PlatformObjects.ME
                 }
                 else
                 {
-                    IPmMeChecksumCalculation checksumCalculation;
                     // The flag marks the read as an automation call for as long as the using block
                     // runs; disposing it ends that scope even if the getter throws.
                     using (new AutomationFlag(true))
                     {
                         // Returns the one checksum object made in the constructor; the getter does
                         // not create a new one per call.
-                        checksumCalculation = ChecksumCalculation;
+                        return ChecksumCalculation;
                     }
-
-                    return checksumCalculation;
                 }
             }
         }
