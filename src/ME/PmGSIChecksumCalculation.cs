@@ -163,7 +163,7 @@ namespace torneTec.PlatformObjects.ME
         }
         else
         {
-          using (torneTec.Common.Automation.AutomationFlag af = new torneTec.Common.Automation.AutomationFlag(true))
+          using (new torneTec.Common.Automation.AutomationFlag(true))
           { return this.UseChecksumCalculation; }
         }               
       }
@@ -177,7 +177,7 @@ namespace torneTec.PlatformObjects.ME
 
         else
         {
-          using (torneTec.Common.Automation.AutomationFlag af = new torneTec.Common.Automation.AutomationFlag(true))
+          using (new torneTec.Common.Automation.AutomationFlag(true))
           {
             // The application domain may carry a two-element array of a bool flag and a message; a
             // false flag with a string message blocks the write and throws that message.

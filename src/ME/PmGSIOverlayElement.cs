@@ -283,7 +283,7 @@ namespace torneTec.PlatformObjects.ME
         }
         else
         {
-          using (torneTec.Common.Automation.AutomationFlag af = new torneTec.Common.Automation.AutomationFlag(true))
+          using (new torneTec.Common.Automation.AutomationFlag(true))
           { return this.Name; }
         }
       }
@@ -300,7 +300,7 @@ namespace torneTec.PlatformObjects.ME
         }
         else
         {
-          using (torneTec.Common.Automation.AutomationFlag af = new torneTec.Common.Automation.AutomationFlag(true))
+          using (new torneTec.Common.Automation.AutomationFlag(true))
           { return this.Assigned; }
         }
       }
@@ -317,7 +317,7 @@ namespace torneTec.PlatformObjects.ME
         }
         else
         {
-          using (torneTec.Common.Automation.AutomationFlag af = new torneTec.Common.Automation.AutomationFlag(true))
+          using (new torneTec.Common.Automation.AutomationFlag(true))
           { return this.Size; }
         }
       }
@@ -335,7 +335,7 @@ namespace torneTec.PlatformObjects.ME
         }
         else
         {
-          using (torneTec.Common.Automation.AutomationFlag af = new torneTec.Common.Automation.AutomationFlag(true))
+          using (new torneTec.Common.Automation.AutomationFlag(true))
           { return this.StartAddress; }
         }
       }
@@ -352,7 +352,7 @@ namespace torneTec.PlatformObjects.ME
         }
         else
         {
-          using (torneTec.Common.Automation.AutomationFlag af = new torneTec.Common.Automation.AutomationFlag(true))
+          using (new torneTec.Common.Automation.AutomationFlag(true))
           { return this.EndAddress; }
         }
       }
