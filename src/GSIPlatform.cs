@@ -277,9 +277,9 @@ namespace torneTec.PlatformObjects
     {
       // Each name is mapped and refreshed independently, so unknown names in the array are skipped
       // without stopping the loop. A null array throws here.
-      foreach (string tmpNames in DevicePropertyNames)
+      foreach (string DevicePropertyName in DevicePropertyNames)
       {
-        string propName = DevicePropertyNameToInterfacePropertyName(tmpNames);
+        string propName = DevicePropertyNameToInterfacePropertyName(DevicePropertyName);
         if ("" != propName)
         {
           UpdateXGridProperty(propName);

@@ -112,16 +112,16 @@ namespace torneTec.PlatformObjects.ME
     /// </summary>
     public Boolean ReadEnableCRC(out Boolean CRCState)
     {
-      object value = null;
+      object DevicePropValue = null;
       Boolean ret = false;
       CRCState = false;
 
-            ret = m_Platform.GetDevicePropertyValue(DEV_PROP_ENABLE_CRC, out value);
+            ret = m_Platform.GetDevicePropertyValue(DEV_PROP_ENABLE_CRC, out DevicePropValue);
             if (ret)
             {
                 // The boxed value is unboxed as int, so the device must return an Int32; any
                 // nonzero value counts as enabled.
-                CRCState = ((int)value == 0) ? false : true;
+                CRCState = ((int)DevicePropValue == 0) ? false : true;
             }
 
       return ret;
@@ -129,13 +129,13 @@ namespace torneTec.PlatformObjects.ME
 
     public Boolean WriteEnableCRC(Boolean CRCState)
     {
-      object value = null;
+      object DevicePropValue = null;
       Boolean ret = false;
 
       // Written as 1 or 0 to match the int encoding that ReadEnableCRC expects.
-      value = CRCState ? 1 : 0;
+      DevicePropValue = CRCState ? 1 : 0;
 
-            ret = m_Platform.SetDevicePropertyValue(DEV_PROP_ENABLE_CRC, value);
+            ret = m_Platform.SetDevicePropertyValue(DEV_PROP_ENABLE_CRC, DevicePropValue);
 
       return ret;
     }
@@ -181,10 +181,10 @@ namespace torneTec.PlatformObjects.ME
           {
             // The application domain may carry a two-element array of a bool flag and a message; a
             // false flag with a string message blocks the write and throws that message.
-            object[] returnValue = AppDomain.CurrentDomain.GetData("torneTec.PlatformManagement.Automation.ConfigurationAllowed") as object[];
-            if ((returnValue != null) && returnValue.Length == 2 && returnValue[0] is bool && ((bool)returnValue[0]) == false)
+            object[] AutomationAllowed = AppDomain.CurrentDomain.GetData("torneTec.PlatformManagement.Automation.ConfigurationAllowed") as object[];
+            if ((AutomationAllowed != null) && AutomationAllowed.Length == 2 && AutomationAllowed[0] is bool && ((bool)AutomationAllowed[0]) == false)
             {
-              string exceptionMessage = returnValue[1] as string;
+              string exceptionMessage = AutomationAllowed[1] as string;
               if (exceptionMessage != null)
               { throw new InvalidOperationException(exceptionMessage); }
             }

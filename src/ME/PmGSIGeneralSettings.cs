@@ -68,20 +68,20 @@ namespace torneTec.PlatformObjects.ME
         /// </summary>
         public bool ReadLimitCalibrationAccess(out bool LimitCalibrationAccessState)
         {
-            object tmp = null;
+            object DevicePropValue = null;
             bool retVal = false;
 
             // Assigned before the read so the out parameter has a defined value even when the
             // device property cannot be read.
             LimitCalibrationAccessState = false;
 
-            retVal = m_Platform.GetDevicePropertyValue(DEV_PROP_LIMIT_CALIBRATION_ACCESS, out tmp);
+            retVal = m_Platform.GetDevicePropertyValue(DEV_PROP_LIMIT_CALIBRATION_ACCESS, out DevicePropValue);
 
             if (retVal)
             {
                 // The device stores the flag as an int, so any nonzero value counts as true; a
                 // value that is not a boxed int throws InvalidCastException here.
-                LimitCalibrationAccessState = ((int)tmp == 0) ? false : true;
+                LimitCalibrationAccessState = ((int)DevicePropValue == 0) ? false : true;
             }
 
             return retVal;
@@ -92,16 +92,16 @@ namespace torneTec.PlatformObjects.ME
         /// </summary>
         public bool ReadRegardHardwareMemoryInformation(out bool RegardHwMemoryInfoState)
         {
-            object tmp = null;
+            object DevicePropValue = null;
             bool retVal = false;
 
             RegardHwMemoryInfoState = false;
 
-            retVal = m_Platform.GetDevicePropertyValue(DEV_PROP_REGARD_HW_MEMORY_INFO, out tmp);
+            retVal = m_Platform.GetDevicePropertyValue(DEV_PROP_REGARD_HW_MEMORY_INFO, out DevicePropValue);
 
             if (retVal)
             {
-                RegardHwMemoryInfoState = ((int)tmp == 0) ? false : true;
+                RegardHwMemoryInfoState = ((int)DevicePropValue == 0) ? false : true;
             }
 
             return retVal;
@@ -112,11 +112,11 @@ namespace torneTec.PlatformObjects.ME
         /// </summary>
         public bool WriteLimitCalibrationAccess(bool LimitCalibrationAccessState)
         {
-            object tmp = null;
+            object DevicePropValue = null;
             bool retVal = false;
 
-            tmp = (LimitCalibrationAccessState) ? 1 : 0;
-            retVal = m_Platform.SetDevicePropertyValue(DEV_PROP_LIMIT_CALIBRATION_ACCESS, tmp);
+            DevicePropValue = (LimitCalibrationAccessState) ? 1 : 0;
+            retVal = m_Platform.SetDevicePropertyValue(DEV_PROP_LIMIT_CALIBRATION_ACCESS, DevicePropValue);
 
             return retVal;
         }
@@ -126,11 +126,11 @@ namespace torneTec.PlatformObjects.ME
         /// </summary>
         public bool WriteRegardHardwareMemoryInformation(bool RegardHwMemoryInfoState)
         {
-            object tmp = null;
+            object DevicePropValue = null;
             bool retVal = false;
 
-            tmp = (RegardHwMemoryInfoState) ? 1 : 0;
-            retVal = m_Platform.SetDevicePropertyValue(DEV_PROP_REGARD_HW_MEMORY_INFO, tmp);
+            DevicePropValue = (RegardHwMemoryInfoState) ? 1 : 0;
+            retVal = m_Platform.SetDevicePropertyValue(DEV_PROP_REGARD_HW_MEMORY_INFO, DevicePropValue);
 
             return retVal;
         }
