@@ -12,7 +12,7 @@ using torneTec.Visualization.PropertyGrid;
 namespace torneTec.PlatformObjects.ME
 {
   /// <summary>
-  /// PmChecksumCalculation class for XGRID devices providing platform management interfaces.
+  /// PmGSIChecksumCalculation class for XGRID devices providing platform management interfaces.
   /// </summary>
   [ClassInterface(ClassInterfaceType.AutoDispatch)]
   [ComVisible(true)]
@@ -28,7 +28,7 @@ namespace torneTec.PlatformObjects.ME
     private DeviceExtensionBase m_Platform;
 
     /// <summary>
-    /// PmChecksumCalculation Constructor.
+    /// PmGSIChecksumCalculation Constructor.
     /// </summary>
     /// <param name="Platform">The platform instance.</param>
     public PmGSIChecksumCalculation(DeviceExtensionBase Platform)

@@ -64,7 +64,7 @@ namespace torneTec.PlatformObjects.ME
   }
 
   /// <summary>
-  /// Wrapper for Overlay-handling in PmOverlayManager
+  /// Wrapper for Overlay-handling in PmGSIOverlayManagement
   /// </summary>
   [ComVisible(true)]
   [ClassInterface(ClassInterfaceType.AutoDispatch)]
